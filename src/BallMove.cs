@@ -57,9 +57,7 @@ public class BallMove : MonoBehaviour
     void Start()
     {
 
-        // With no saved "volume" key, GetFloat returns 0, so all three sounds stay silent until
-        // the settings slider has been used once.
-        volume = PlayerPrefs.GetFloat("volume");
+        volume = PlayerPrefs.GetFloat("volume", 0.5f);
         wallHitSound.volume = volume;
         blockSound.volume = volume;
         startMusic.volume = volume;
