@@ -73,9 +73,13 @@ namespace UnityEngine
             Transform t = body.transform;
             t.position = new Vector3(t.position.x + body.velocity.x * Time.deltaTime, t.position.y + body.velocity.y * Time.deltaTime, t.position.z);
             BoxCollider2D box = body.gameObject.GetComponent<BoxCollider2D>();
+            if (box == null)
+            {
+                return;
+            }
             foreach (BoxCollider2D other in Active<BoxCollider2D>())
             {
-                if (box == null || other.gameObject == body.gameObject || !body.gameObject.activeInHierarchy)
+                if (other == box || !body.gameObject.activeInHierarchy)
                 {
                     continue;
                 }
