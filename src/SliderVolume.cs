@@ -18,13 +18,13 @@ public class SliderVolume : MonoBehaviour
         // PlayerPrefs until the slider moves.
         volume = PlayerPrefs.HasKey("volume") ? PlayerPrefs.GetFloat("volume") : 0.5f;
         sliderVolume.value = volume;
-        Ggg();
+        UpdatePercentText();
     }
 
     public void SliderMusic()
     {
         volume = sliderVolume.value;
-        Ggg();
+        UpdatePercentText();
         Save();
     }
 
@@ -35,7 +35,7 @@ public class SliderVolume : MonoBehaviour
         PlayerPrefs.SetFloat("volume", volume);
     }
 
-    private void Ggg()
+    private void UpdatePercentText()
     {
         // The percentage assumes the slider's minimum is 0. With max 1 and value 0.25, the text
         // shows "25%".
